@@ -40,7 +40,7 @@ namespace IntelligentOrderInquiries.Controllers
                             Return.OrderNumber = EntItem.entity;
                         }
                     }
-                    Return.OrderStatus = db.Orders.Where(x => x.Id == 1).Select(y => y.OrderStatus).FirstOrDefault();
+                    Return.OrderStatus = db.Orders.Where(x => x.Id.ToString() == Return.OrderNumber).Select(y => y.OrderStatus).FirstOrDefault();
                 }
                 return View(Return);
             }

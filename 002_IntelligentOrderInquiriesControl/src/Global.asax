@@ -1,0 +1,1 @@
+<%@ Application Inherits="IntelligentOrderInquiries.MvcApplication" Language="C#" %>
