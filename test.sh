@@ -9,8 +9,9 @@ for i in $(seq 60); do curl -sf http://127.0.0.1:8080/ >/dev/null && break; slee
 passed=0
 check() { # check PATH WHAT PATTERN...: the page holds every pattern, and "Error:" only where one is asked for
     local page=$(curl -s --max-time 120 "http://127.0.0.1:8080/$1") what=$2; shift 2
-    [[ "$*" == *Error:* ]] || ! grep -q "Error:" <<<"$page" || { echo "FAIL: $what shows an error"; echo "$page"; exit 1; }
-    for pattern; do grep -q -- "$pattern" <<<"$page" || { echo "FAIL: $what: no '$pattern'"; echo "$page"; exit 1; }; done
+    fail() { echo "FAIL: $what: $1"; echo "$page"; exit 1; }
+    [[ "$*" == *Error:* ]] || ! grep -q "Error:" <<<"$page" || fail "shows an error"
+    for pattern; do grep -q -- "$pattern" <<<"$page" || fail "no '$pattern'"; done
     passed=$((passed + 1))
 }
 empty=("First name: <" "Last name: <" "Order number: <" "Order status: <")
