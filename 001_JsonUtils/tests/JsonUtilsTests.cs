@@ -34,6 +34,8 @@ public class JsonUtilsTests
     [InlineData("[{\"a\":1,\"b\":\"x\"},{\"a\":2,\"b\":\"y\"}]", "a,b|1,x|2,y")]
     [InlineData("[[1,\"x\",[9]],[2]]", "1,x|2")]
     [InlineData("[1,\"x\",true]", "1,x,True")]
+    [InlineData("[[1,null],[2]]", "1,|2")]
+    [InlineData("[1,null,\"x\"]", "1,,x")]
     public void JsonToCsv_ObjectsArraysOrScalars(string json, string expected)
     {
         Assert.Equal(expected.Replace("|", NL), json.JsonToCsv());

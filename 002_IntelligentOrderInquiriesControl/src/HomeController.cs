@@ -49,6 +49,10 @@ namespace IntelligentOrderInquiries.Controllers
                 ModelState.AddModelError(string.Empty, "Error: " + ex);
                 return View(Return);
             }
+            finally
+            {
+                db.Dispose();
+            }
         }
 
         private static async Task<JSONUtils.Luis> QueryLuis(string query)
