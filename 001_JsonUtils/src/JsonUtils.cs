@@ -206,12 +206,12 @@ namespace JsonUtils
             {
                 // Only scalar children of each inner array are kept, so nested arrays or objects
                 // inside them produce no fields.
-                jsonObj.Children<JArray>().ToList().ForEach(row => csv.Body.Add (new Row (((JToken)row).Children<JValue> ().Select(value => value.Value?.ToString() ?? "").ToArray())));
+                jsonObj.Children<JArray>().ToList().ForEach(row => csv.Body.Add (new Row (((JToken)row).Children<JValue> ().Select(value => value.ToString()).ToArray())));
             }
             else
             {
                 var values = jsonObj.Children<JValue>();
-                csv.Body.Add(new Row (values.Select (jval => jval.Value?.ToString() ?? "").ToArray ()));
+                csv.Body.Add(new Row (values.Select (jval => jval.ToString()).ToArray ()));
             }
 
             return csv.ToString();
