@@ -104,7 +104,7 @@ namespace JsonUtils
             if (keyList.Count() != valList.Count())
                 throw new System.IO.InvalidDataException("key and value counts must be equal");
 
-            obj.Add(keyList.Zip(valList, (key, value) => new JProperty(key, value)).Select(prop => prop));
+            obj.Add(keyList.Zip(valList, (key, value) => new JProperty(key, value)));
             
             return obj.ToString().Uglify();
         }
@@ -137,7 +137,7 @@ namespace JsonUtils
                     // otherwise silently drop the extra fields.
                     if (values.Count() != headers.Count())
                         throw new System.IO.InvalidDataException("field count must match header count");
-                    jArr.Add(new JObject(headers.Zip(values, (key, value) => new JProperty(key, value)).Select(prop => prop)));
+                    jArr.Add(new JObject(headers.Zip(values, (key, value) => new JProperty(key, value))));
                 }
                 else
                 {
@@ -206,7 +206,7 @@ namespace JsonUtils
             {
                 // Only scalar children of each inner array are kept, so nested arrays or objects
                 // inside them produce no fields.
-                jsonObj.Children<JArray>().ToList().ForEach(row => csv.Body.Add (new Row (((JToken)row).Children<JValue> ().Select(value => value.ToString()).ToArray())));
+                jsonObj.Children<JArray>().ToList().ForEach(row => csv.Body.Add (new Row (row.Children<JValue> ().Select(value => value.ToString()).ToArray())));
             }
             else
             {
