@@ -179,11 +179,11 @@ namespace JsonUtils
             if (string.IsNullOrWhiteSpace(jsonString))
                 throw new ArgumentNullException("string cannot be null, empty, or whitespace");
 
-            JArray jsonObj = null;
+            JArray jsonArray = null;
 
             try
             {
-                jsonObj = JsonConvert.DeserializeObject<JArray>(jsonString);
+                jsonArray = JsonConvert.DeserializeObject<JArray>(jsonString);
             }
             catch (InvalidCastException ex)
             {
@@ -194,23 +194,23 @@ namespace JsonUtils
 
             // Objects are checked first, then arrays, and anything else is treated as scalars
             // forming one row.
-            if (jsonObj.Children<JObject> ().Count () > 0)
+            if (jsonArray.Children<JObject> ().Count () > 0)
             {
-                var objs = jsonObj.Children<JObject>();
+                var objs = jsonArray.Children<JObject>();
                 // Column names come only from the first object. Later rows take their values in
                 // their own property order, not by name.
                 csv.Header.Items.AddRange(objs.First().Properties().Select(prop => prop.Name).ToArray());
                 objs.ToList().ForEach(row => csv.Body.Add(new Row(row.Properties().Select(prop => prop.Value.ToString()).ToArray())));
             }
-            else if (jsonObj.Children<JArray>().Count() > 0)
+            else if (jsonArray.Children<JArray>().Count() > 0)
             {
                 // Only scalar children of each inner array are kept, so nested arrays or objects
                 // inside them produce no fields.
-                jsonObj.Children<JArray>().ToList().ForEach(row => csv.Body.Add (new Row (row.Children<JValue> ().Select(value => value.ToString()).ToArray())));
+                jsonArray.Children<JArray>().ToList().ForEach(row => csv.Body.Add (new Row (row.Children<JValue> ().Select(value => value.ToString()).ToArray())));
             }
             else
             {
-                var values = jsonObj.Children<JValue>();
+                var values = jsonArray.Children<JValue>();
                 csv.Body.Add(new Row (values.Select (jval => jval.ToString()).ToArray ()));
             }
 
@@ -221,8 +221,8 @@ namespace JsonUtils
         {
             // The CSV is converted with the same format, then reparsed so it can be nested under
             // the key.
-            JArray obj = JArray.Parse(csvString.CsvToJson(headerRow, format));
-            JObject result = new JObject(new JProperty(key, obj));
+            JArray array = JArray.Parse(csvString.CsvToJson(headerRow, format));
+            JObject result = new JObject(new JProperty(key, array));
 
             string output = "";
             switch (format)
